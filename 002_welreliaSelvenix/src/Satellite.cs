@@ -112,7 +112,7 @@ namespace welrelia.Selvenix
         /// Equirectangular mapping: latitude 90 is the top edge and -90 the bottom, longitude -180
         /// the left edge. E.g. lat 45 on a 400-pixel canvas gives y = 100.
         /// </summary>
-        private Point GetMapCoords()
+        public Point GetMapCoords()
         {
             double lat = _latitude;
             double lon = _longitude;
