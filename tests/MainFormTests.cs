@@ -45,5 +45,25 @@ namespace welrelia.Selvenix.Tests
                 Assert.Equal("", Status(form, 0));
             }
         }
+
+        [Fact]
+        public void MainWindowReloadsWhatADialogSaved()
+        {
+            using (MainForm form = new MainForm())
+            using (Timer answer = new Timer())
+            {
+                form.Show();
+                answer.Tick += delegate
+                {
+                    answer.Stop();
+                    Form dialog = Application.OpenForms.OfType<MonStationForm>().Single();
+                    dialog.Controls.OfType<TextBox>().Single().Text = "Roof";
+                    ((Button)dialog.AcceptButton).PerformClick();
+                };
+                answer.Start();
+                form.Controls.OfType<MenuStrip>().Single().Items[2].PerformClick();
+                Assert.StartsWith("Roof - ", Status(form, 1));
+            }
+        }
     }
 }

@@ -32,6 +32,11 @@ namespace welrelia.Selvenix
             Controls.Add(_map);
             Controls.Add(_details);
             Controls.Add(_status);
+            MenuStrip menu = new MenuStrip();
+            menu.Items.Add("Update Data", null, UpdateData_Click);
+            menu.Items.Add("Select Satellites", null, SelectSatellites_Click);
+            menu.Items.Add("Monitoring Station", null, MonStation_Click);
+            Controls.Add(menu);
             _timer.Interval = 1000;
             _timer.Tick += Timer_Tick;
             Load += MainForm_Load;
@@ -41,6 +46,50 @@ namespace welrelia.Selvenix
         {
             LoadData();
             _timer.Start();
+        }
+
+        private void UpdateData_Click(object sender, EventArgs e)
+        {
+            ShowJobDialog(new UpdateDataForm());
+        }
+
+        private void SelectSatellites_Click(object sender, EventArgs e)
+        {
+            ShowJobDialog(new SelectSatellitesForm());
+        }
+
+        private void MonStation_Click(object sender, EventArgs e)
+        {
+            ShowJobDialog(new MonStationForm());
+        }
+
+        /// <summary>Reloads once the dialog is closed, so that whatever it saved shows at once.</summary>
+        private void ShowJobDialog(Form dialog)
+        {
+            dialog.ShowDialog(this);
+            dialog.Dispose();
+            LoadData();
+        }
+
+        internal static Button AddButton(Control parent, string text, int x, int y, EventHandler click)
+        {
+            Button button = new Button();
+            button.Text = text;
+            button.SetBounds(x, y, 80, 25);
+            button.Click += click;
+            parent.Controls.Add(button);
+            return button;
+        }
+
+        /// <summary>Puts a label over the field.</summary>
+        internal static void AddField(Control parent, string label, Control field, int x, int y, int width)
+        {
+            Label caption = new Label();
+            caption.Text = label;
+            caption.SetBounds(x, y, width, 18);
+            field.SetBounds(x, y + 18, width, 24);
+            parent.Controls.Add(caption);
+            parent.Controls.Add(field);
         }
 
         private void LoadData()
