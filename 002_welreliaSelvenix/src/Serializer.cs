@@ -20,10 +20,11 @@ namespace welrelia.Selvenix
 
             // FileMode.Create truncates an existing file, so a failed Serialize leaves a partial
             // file behind.
-            FileStream fs = new FileStream(filePath, FileMode.Create);
-            TextWriter wstream = new StreamWriter(fs, new UTF8Encoding());
-            serializer.Serialize(wstream, obj);
-            wstream.Close();
+            using (FileStream fs = new FileStream(filePath, FileMode.Create))
+            using (TextWriter wstream = new StreamWriter(fs, new UTF8Encoding()))
+            {
+                serializer.Serialize(wstream, obj);
+            }
 
         }
 
@@ -35,16 +36,18 @@ namespace welrelia.Selvenix
             {
                 XmlSerializer serializer = new XmlSerializer(type);
 
-                FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                XmlReaderSettings readerSettings = new XmlReaderSettings();
-                // DTDs are refused and no resolver is set, so a document cannot pull in external
-                // entities while loading.
-                readerSettings.DtdProcessing = DtdProcessing.Prohibit;
-                readerSettings.XmlResolver = null;
-                XmlReader reader = XmlReader.Create(fs, readerSettings);
-                ret = serializer.Deserialize(reader);
-                reader.Close();
-                fs.Close();
+                using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+                {
+                    XmlReaderSettings readerSettings = new XmlReaderSettings();
+                    // DTDs are refused and no resolver is set, so a document cannot pull in external
+                    // entities while loading.
+                    readerSettings.DtdProcessing = DtdProcessing.Prohibit;
+                    readerSettings.XmlResolver = null;
+                    using (XmlReader reader = XmlReader.Create(fs, readerSettings))
+                    {
+                        ret = serializer.Deserialize(reader);
+                    }
+                }
             }
             catch (Exception ex)
             {
