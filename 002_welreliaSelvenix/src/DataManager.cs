@@ -44,11 +44,14 @@ namespace welrelia.Selvenix
                 }
                 catch (Exception ex)
                 {
+                    File.Delete(file);
+                    client.Dispose();
                     UpdateStatus("Download Failed: " + ex.Message);
                     return;
                 }
                 
             }
+            client.Dispose();
             try
             {
                 SaveSatelliteData(updatedData.ToArray());
