@@ -86,7 +86,7 @@ namespace welrelia.Selvenix.Tests
             }
             Assert.InRange(Math.Abs(iss.Latitude), 0, 51.7);
             Assert.InRange(Math.Abs(tracker.Sattelites[2].Latitude), 0, 28.5);
-            Assert.Equal("0.000 km", iss.RangeDisplay);
+            Assert.NotEqual("0.000 km", iss.RangeDisplay);
 
             // A station right under the satellite sees it at the zenith.
             new MonStation { Name = "Below", Lat = iss.Latitude, Lon = iss.Longitude }.Save();

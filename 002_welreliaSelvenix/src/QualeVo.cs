@@ -46,10 +46,8 @@ namespace welrelia.Selvenix
                     if (sat.AllOk)
                     {
                         sat.SetCanvas(canvasWidth, canvasHeight);
-                        sat.Update(time);
-                        // The station is assigned after Update, so the first Update on a satellite
-                        // computes no look angles.
                         sat.MonStation = _monStation;
+                        sat.Update(time);
                     }
                 }
                 catch (Exception)
