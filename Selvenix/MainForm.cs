@@ -11,7 +11,7 @@ namespace welrelia.Selvenix
     /// </summary>
     public class MainForm : Form
     {
-        private QualeVo _qualeVo = new QualeVo();
+        private Tracker _tracker = new Tracker();
         private Satellite _selected;
         private PictureBox _map = new PictureBox();
         private Label _status = new Label();
@@ -94,22 +94,22 @@ namespace welrelia.Selvenix
 
         private void LoadData()
         {
-            int available = _qualeVo.LoadData();
+            int available = _tracker.LoadData();
             _selected = null;
-            if (_qualeVo.Sattelites == null)
+            if (_tracker.Satellites == null)
             {
-                _status.Text = _qualeVo.MonitorStation.Name + " - No satellite data yet: please update the data first.";
+                _status.Text = _tracker.MonitorStation.Name + " - No satellite data yet: please update the data first.";
             }
             else
             {
-                _status.Text = string.Format("{0} - Tracking {1} of {2} satellites", _qualeVo.MonitorStation.Name, _qualeVo.Sattelites.Length, available);
+                _status.Text = string.Format("{0} - Tracking {1} of {2} satellites", _tracker.MonitorStation.Name, _tracker.Satellites.Length, available);
             }
             Timer_Tick(this, EventArgs.Empty);
         }
 
         private void Timer_Tick(object sender, EventArgs e)
         {
-            _qualeVo.UpdateSatellites(DateTime.UtcNow, _map.Width, _map.Height);
+            _tracker.UpdateSatellites(DateTime.UtcNow, _map.Width, _map.Height);
             ShowDetails();
             _map.Invalidate();
         }
@@ -136,8 +136,8 @@ namespace welrelia.Selvenix
                     e.Graphics.FillRectangle(Brushes.Yellow, p.X, p.Y, 2, 2);
                 }
             }
-            if (_qualeVo.Sattelites == null) return;
-            foreach (Satellite sat in _qualeVo.Sattelites)
+            if (_tracker.Satellites == null) return;
+            foreach (Satellite sat in _tracker.Satellites)
             {
                 if (sat.Updated && sat.AllOk)
                 {
@@ -151,9 +151,9 @@ namespace welrelia.Selvenix
         private void Map_MouseClick(object sender, MouseEventArgs e)
         {
             _selected = null;
-            if (_qualeVo.Sattelites != null)
+            if (_tracker.Satellites != null)
             {
-                foreach (Satellite sat in _qualeVo.Sattelites)
+                foreach (Satellite sat in _tracker.Satellites)
                 {
                     if (sat.Updated && sat.AllOk && sat.HitCheck(e.Location))
                     {

@@ -70,13 +70,13 @@ namespace welrelia.Selvenix.Tests
         {
             WriteSatData(Iss, "BROKEN\n1 broken\n2 broken", Hst);
             DataManager.SaveCurrentSatellites(new[] { "ISS", "BROKEN", "HST" });
-            QualeVo tracker = new QualeVo();
+            Tracker tracker = new Tracker();
             Assert.Equal(3, tracker.LoadData());
 
             Assert.Equal(1, tracker.UpdateSatellites(Time, 800, 400));
-            Satellite iss = tracker.Sattelites[0];
-            Assert.False(tracker.Sattelites[1].AllOk);
-            foreach (Satellite sat in new[] { iss, tracker.Sattelites[2] })
+            Satellite iss = tracker.Satellites[0];
+            Assert.False(tracker.Satellites[1].AllOk);
+            foreach (Satellite sat in new[] { iss, tracker.Satellites[2] })
             {
                 Assert.True(sat.AllOk && sat.Updated);
                 Assert.InRange(sat.Longitude, -180, 180);
@@ -85,7 +85,7 @@ namespace welrelia.Selvenix.Tests
                 Assert.InRange(p.Y, 0, 400);
             }
             Assert.InRange(Math.Abs(iss.Latitude), 0, 51.7);
-            Assert.InRange(Math.Abs(tracker.Sattelites[2].Latitude), 0, 28.5);
+            Assert.InRange(Math.Abs(tracker.Satellites[2].Latitude), 0, 28.5);
             Assert.NotEqual("0.000 km", iss.RangeDisplay);
 
             // A station right under the satellite sees it at the zenith.
@@ -93,8 +93,8 @@ namespace welrelia.Selvenix.Tests
             tracker.LoadData();
             Assert.Equal(1, tracker.UpdateSatellites(Time, 800, 400));
             Assert.Equal(0, tracker.UpdateSatellites(Time, 800, 400));
-            Assert.InRange(tracker.Sattelites[0].Elevation, 89.5, 90);
-            Assert.Equal(tracker.Sattelites[0].AltitudeDisplay.Substring(0, 3), tracker.Sattelites[0].RangeDisplay.Substring(0, 3));
+            Assert.InRange(tracker.Satellites[0].Elevation, 89.5, 90);
+            Assert.Equal(tracker.Satellites[0].AltitudeDisplay.Substring(0, 3), tracker.Satellites[0].RangeDisplay.Substring(0, 3));
         }
 
         [Fact]

@@ -3,7 +3,7 @@ using Zeptomoby.OrbitTools;
 
 namespace welrelia.Selvenix
 {
-    public class QualeVo
+    public class Tracker
     {
 
         private Satellite[] _currentSats;
@@ -11,13 +11,13 @@ namespace welrelia.Selvenix
 
         /// <summary>
         /// Satellites load before the station; the returned count is the number of satellites in
-        /// the data file, not an error count.
+        /// the data file.
         /// </summary>
         public int LoadData()
         {
-            int loadError = LoadCurrentSatillites();
+            int numberAvailable = LoadCurrentSatellites();
             _monStation = MonStation.Load();
-            return loadError;
+            return numberAvailable;
         }
 
 
@@ -25,11 +25,11 @@ namespace welrelia.Selvenix
         /// Loads the names of the ultimate choice of satellites
         /// </summary>
         /// <returns>Returns the number of satellites available in the data file</returns>
-        private int LoadCurrentSatillites()
+        private int LoadCurrentSatellites()
         {
-            int loadError = 0;
-            _currentSats = DataManager.LoadCurrentSatellites(out loadError);
-            return loadError;
+            int numberAvailable;
+            _currentSats = DataManager.LoadCurrentSatellites(out numberAvailable);
+            return numberAvailable;
         }
         /// <summary>
         /// Returns how many satellites failed this call. A satellite that throws is marked not
@@ -59,7 +59,7 @@ namespace welrelia.Selvenix
             return error;
         }
 
-        public Satellite[] Sattelites
+        public Satellite[] Satellites
         {
             get { return _currentSats; }
         }
