@@ -147,21 +147,17 @@ namespace welrelia.Selvenix
             CoordGeo geo = eci.ToGeo();
             _latitude = Globals.Rad2Deg(geo.Latitude);
             _longitude = Globals.Rad2Deg(geo.Longitude);
-            double lat = _latitude;
-            double lon = _longitude;
             _altitude = geo.Altitude;
-            if (lon > 180) lon = ((360 - lon) * -1);
-            if (lat > 90) lat = lat - 90;
-            _latitude = lat;
-            _longitude = lon;
+            if (_longitude > 180) _longitude = ((360 - _longitude) * -1);
+            if (_latitude > 90) _latitude = _latitude - 90;
             if (_monStation != null)
             {
                 // Height is divided by 1000 to get kilometres, which makes Height metres.
-                Site _site = new Site(_monStation.Lat, _monStation.Lon, _monStation.Height / 1000);
-                Zeptomoby.OrbitTools.CoordTopo _look = _site.GetLookAngle(eci);
-                _range = _look.Range;
-                _azimuth = Globals.Rad2Deg(_look.Azimuth);
-                _elevation = Globals.Rad2Deg(_look.Elevation);
+                Site site = new Site(_monStation.Lat, _monStation.Lon, _monStation.Height / 1000);
+                CoordTopo look = site.GetLookAngle(eci);
+                _range = look.Range;
+                _azimuth = Globals.Rad2Deg(look.Azimuth);
+                _elevation = Globals.Rad2Deg(look.Elevation);
             }
         }
 
