@@ -191,8 +191,8 @@ namespace welrelia.Selvenix
             if (File.Exists(file))
             {
                 string[] lines = File.ReadAllLines(file);
-                int forEach = (int)(lines.Length / 3);
-                for (int i = 0; i < forEach; i++)
+                int count = lines.Length / 3;
+                for (int i = 0; i < count; i++)
                 {
                     int index = i * 3;
                     Tle tle = new Tle(lines[index], lines[index + 1], lines[index + 2]);
