@@ -50,21 +50,21 @@ namespace welrelia.Selvenix
 
         private void UpdateData_Click(object sender, EventArgs e)
         {
-            ShowJobDialog(new UpdateDataForm());
+            ShowDialogAndReload(new UpdateDataForm());
         }
 
         private void SelectSatellites_Click(object sender, EventArgs e)
         {
-            ShowJobDialog(new SelectSatellitesForm());
+            ShowDialogAndReload(new SelectSatellitesForm());
         }
 
         private void MonStation_Click(object sender, EventArgs e)
         {
-            ShowJobDialog(new MonStationForm());
+            ShowDialogAndReload(new MonStationForm());
         }
 
         /// <summary>Reloads once the dialog is closed, so that whatever it saved shows at once.</summary>
-        private void ShowJobDialog(Form dialog)
+        private void ShowDialogAndReload(Form dialog)
         {
             dialog.ShowDialog(this);
             dialog.Dispose();
